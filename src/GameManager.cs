@@ -8,6 +8,79 @@ using UnityEngine.EventSystems;
 using UnityEngine.Advertisements;
 
 public partial class GameManager : MonoBehaviour {
+    public static GameManager gameInstance;
+
+    // Inspector references, filled from the scene.
+    public GameObject UploadScreen, afterGameHintHolder, allButtons, areYouSureToQuitHolder, businessWindow, cantGetAdsWindow, chooseItemWindow;
+    public GameObject collectionView, collectionNewObject, collection1newObject, collection2newObject, collection3newObject, collection4newObject, collectionXnewObject;
+    public GameObject collectionTab1, collectionTab2, collectionTab3, collectionTab4, collectionTabX;
+    public GameObject collectionTab1items, collectionTab2items, collectionTab3items, collectionTab4items, collectionTabXitems;
+    public GameObject collectionTab2locked, collectionTab3locked, collectionTab4locked;
+    public GameObject collectionTab1buttonCrushAmountTextObject, collectionTab2buttonCrushAmountTextObject, collectionTab3buttonCrushAmountTextObject, collectionTab4buttonCrushAmountTextObject;
+    public GameObject collectionTab1buttonLockImage, collectionTab2buttonLockImage, collectionTab3buttonLockImage, collectionTab4buttonLockImage;
+    public GameObject collectionItemSlot, currentObject, currentObjectHolder, currentTrendStreakHolder, diamondWindow, discoveryScreen, editingUploadingGuideHand, guideForDummies;
+    public GameObject hugeCheckmark, hugeFailmark, itemInfoHolder, mainCanvas, menuButtonsHolder, meterPointer, pauseCrushHolder, pauseCrushPublishButton, pauseCrushUnableToPublishButton;
+    public GameObject playButton, pressObject, prizeScreenHolder, rateTheAppSreen, reactHolderLeft, reactHolderRight, reactLeftTutorialHand, reactRightTutorialHand, rerollButton, rewardScreen;
+    public GameObject showChooseItemCurtainObject, slowMotionOnObject, statistics, statisticsExtraButtons, statisticsTab1, statisticsTab2, statisticsTab3, statisticsTab4, statisticsTab5;
+    public GameObject store, storeConfirmPurchaseWindow, storeDeactivateOverlay, storeNewObject, storeTab1, storeTab2, storeTab3, storeTab4, storeTab5, storeTutorialHand1, storeTutorialHand2;
+    public GameObject unlockedScreen, whatsNewHolder, workshopButton, workshopHolder, youGotChestHolder, popUpMessageHolder, dailyReportHolder;
+    public GameObject settingsHolder, creditsHolder, getMoreItemSlotsHolder, quitMenuHolder;
+    public GameObject[] frozenMeterItems, collectionPurchaseButtons;
+    public Animator cameraAnim, cameraHolderAnim, chooseItemsUIcurtainAnim, collectExtraFreezeAnimator, collectExtraRepairAnimator, collectionSidePipe, statisticsSidePipe, storeSidePipe;
+    public Animator collectionTab1buttonAnim, collectionTab2buttonAnim, collectionTab3buttonAnim, collectionTab4buttonAnim, collectionTabXbuttonAnim;
+    public Animator editingCurtainBumbAnim, editingCurtainImageBumbAnim, uploadingCurtainBumbAnim, uploadingCurtainImageBumbAnim, endCurtainsAnimator;
+    public Animator haloAnimator, ingameItems, lampShakeAnimator, pauseCurtainAnimator, pauseHolderAnimator, pointerAnim, powerChargeOnAnimator, powerSectionAnimator;
+    public Animator reactLeftAnimator, reactRightAnimator, slowMotionLeftSideAnimator, wallDarkener, wallDarkenerSpotlight, workshopButtonAnimator, topBarAnimator, playButtonAnimator;
+    public Animator collectionButtonAnim, statisticsButtonAnim, storeButtonAnim;
+    public Text collectionTitleText, collection1progressText, collection2progressText, collection3progressText, collection4progressText, collectionXprogressText;
+    public Text collection2lockedText, collection3lockedText, collection4lockedText, pauseCrushMessageText, pauseReasonText, statisticsTitleText;
+    public Text currencyText, freezesText, repairsText, treasureChestText, popUpMessageText, dailyReportText, storeCameraText, itemInfoNameText, itemInfoCrushedText;
+    public Text[] iapPriceTexts, chooseItemSlotTexts;
+    public string[] iapPrices = { "0.99", "2.99", "4.99" };
+    public Slider collection1slider, collection2slider, collection3slider, collection4slider, collectionXslider;
+    public Slider statistics1slider, statistics2slider, statistics3slider, statistics4slider, statistics5slider, storeCameraSlider, storeIapSlider, storeMerchandiseSlider;
+    public Image collection2sliderKnob, collection3sliderKnob, collection4sliderKnob, editUploadTimeMeterFill, reactImageLeft, reactImageRight, storeCameraImage, itemInfoImage;
+    public Image collectionTab1buttonImage, collectionTab2buttonImage, collectionTab3buttonImage, collectionTab4buttonImage, collectionTabXbuttonImage;
+    public Image statisticsTab1buttonImage, statisticsTab2buttonImage, statisticsTab3buttonImage, statisticsTab4buttonImage, statisticsTab5buttonImage;
+    public Image storeTab1buttonImage, storeTab2buttonImage, storeTab3buttonImage, storeTab4buttonImage, storeTab5buttonImage;
+    public Sprite bombReactionSprite, laughReactionSprite, shoutReactionSprite, startReactionSprite, midGameSlowMotionSprite, specialMeterSymbolSprite, repairSymbol;
+    public Sprite midGameDiamondSprite, midGameDiamondPackSprite, midGameMoneySprite, midGameMoneyPackSprite, treasureChestSideBonusSprite;
+    public Sprite selectedTab, unSelectedTab, sliderHandle, lockedHandle;
+    public Sprite cam1sprite, cam2sprite, cam3sprite, cam4sprite, cam5sprite, cam6sprite, cam7sprite, cam8sprite, cam9sprite, cam10sprite;
+    public ParticleSystem[] confettiParticles;
+    public Color notFoundItemColor = new Color(0, 0, 0), unCrushedItemColor = new Color(0.5f, 0.5f, 0.5f), crushedItemColor = new Color(1, 1, 1);
+    public List<GameObject> allObjects = new List<GameObject>();
+    public List<GameObject> col1objects = new List<GameObject>(), col2objects = new List<GameObject>(), col3objects = new List<GameObject>(), col4objects = new List<GameObject>(), colXobjects = new List<GameObject>();
+
+    // Tuning, as set in the inspector. The meter has eight bands, each gap wide.
+    public float gap = 1f / 8, maxPressure = 10, pressureIncreaser = 4, pressureDecreaser = 3, offerSpecialMeterAtY = 0.8f;
+    public float meterSection1damage = 1, meterSection2damage = 1, meterSection3damage = 1.5f, meterSection4damage = 2;
+    public float meterSection5damage = 2.5f, meterSection6damage = 3, meterSection7damage = 4, meterSection8damage = 5;
+    public int currentPowerSection = 6;
+    public float defaultPressingSpeed = 3.5f, pressingSpeedNew = 0.6f, pressingSpeed = 3.5f, handedOnPressingSpeed;
+    public float reduceEditTimePerClick = 1, reduceUploadTimePerClick = 1, multiplierBonusPerTrendPoint = 0.1f, frozenMeterDuration = 5;
+    public int limitForCollection2 = 2, limitForCollection3 = 4, limitForCollection4 = 6;
+    public bool thisIsCheatBuild = false;
+
+    // Saved progress.
+    public int money, diamonds, freezes, repairs, treasureChests, day, tutorialPhaseInt, currentCamInt = 1;
+    public bool completedTutorial, hasAccessToCollection2, hasAccessToCollection3, hasAccessToCollection4;
+    public bool hasPurchasedCollection2, hasPurchasedCollection3, hasPurchasedCollection4;
+
+    // State of the menus and the current crush.
+    public string currentWindow = "menu", rewardString;
+    public bool multipleAdRewardsPreventerAbleToWatchAdNow = true, ableToManouverGlobal = true, ableToTakeDamage = true;
+    public bool gameOn, gamePaused, gamePausedAlternative, ingameStoreIsOpen, cosmeticCrush, sponsoredCrush, successfulCrush, hasDestroyedCurrentItemBefore;
+    public bool crushing, touchingTable, down, up, hasGoneUp, overUi, isOnPowerSection, frozenMeterIsOn, midgameBonusOfferedThisGame, slowMotionInProgress;
+    public bool endCurtainsPhase, editPhase, uploadPhase;
+    public bool usedBombThisGame, usedDiamondThisGame, usedFreezeThisGame, usedReactionThisGame, usedRepairThisGame;
+    public bool usedSlowMotionBonusThisGame, usedStartReactionThisGame, usedTreasureChestThisGame;
+    public int currentItemIndex, clickedReactInteger, randomStartBonus, randomReaction, randomMidgameBonus;
+    public int amountOfCrushedItemsTotal, amountOfCrushedItemsTotalIndependent, amountOfCrushedItemsCollection1, amountOfCrushedItemsCollection2;
+    public int amountOfCrushedItemsCollection3, amountOfCrushedItemsCollection4, amountOfCrushedItemsCollectionX;
+    public float pressure, minPressure, powerSectionModifier = 1, currentItemLifespan, currentItemToughness, percentageOfItemCrushed;
+    public float frozenMeterTime, timeItTookToMakeTheVideo, editingTime, uploadTime, slowMoTime, trendMultiplier = 1;
+
     
     private IEnumerator DisableUploadScreenWithDelay() {
         yield return new WaitForSeconds(1f);
@@ -918,5 +991,431 @@ public partial class GameManager : MonoBehaviour {
 
     }
 
+    private void Awake() {
+        gameInstance = this;
+    }
+
+    /// <summary>
+    /// Loads the save, gives ItemSave and DiscoverySave one '0' per object where they are absent,
+    /// then builds the object lists and the whole collection and shows the counts.
+    /// </summary>
+    private void Start() {
+        money = PlayerPrefs.GetInt("money");
+        diamonds = PlayerPrefs.GetInt("diamonds");
+        freezes = PlayerPrefs.GetInt("freezes");
+        repairs = PlayerPrefs.GetInt("repairs");
+        treasureChests = PlayerPrefs.GetInt("treasureChests");
+        day = PlayerPrefs.GetInt("day");
+        tutorialPhaseInt = PlayerPrefs.GetInt("tutorialPhaseInt");
+        currentCamInt = PlayerPrefs.GetInt("currentCamInt", 1);
+        completedTutorial = PlayerPrefs.GetInt("completedTutorial") == 1;
+        hasAccessToCollection2 = PlayerPrefs.GetInt("hasAccessToCollection2") == 1;
+        hasAccessToCollection3 = PlayerPrefs.GetInt("hasAccessToCollection3") == 1;
+        hasAccessToCollection4 = PlayerPrefs.GetInt("hasAccessToCollection4") == 1;
+        hasPurchasedCollection2 = PlayerPrefs.GetInt("hasPurchasedCollection2") == 1;
+        hasPurchasedCollection3 = PlayerPrefs.GetInt("hasPurchasedCollection3") == 1;
+        hasPurchasedCollection4 = PlayerPrefs.GetInt("hasPurchasedCollection4") == 1;
+        foreach (string key in new[] { "ItemSave", "DiscoverySave" }) {
+            if (!PlayerPrefs.HasKey(key)) {
+                PlayerPrefs.SetString(key, new string('0', allObjects.Count));
+            }
+        }
+        BuildObjectLists();
+        RefreshAndBuildCollection(0);
+        UpdateFreezesText();
+        UpdateRepairsText();
+        UpdateTreasureChestText();
+        SwitchCurrencyFunction(0, false);
+        PlayButtonColors();
+    }
+
+    public void SaveMoney() {
+        PlayerPrefs.SetInt("money", money);
+        PlayerPrefs.SetInt("diamonds", diamonds);
+        PlayerPrefs.SetInt("freezes", freezes);
+        PlayerPrefs.SetInt("repairs", repairs);
+        PlayerPrefs.SetInt("treasureChests", treasureChests);
+    }
+
+    public void WriteSave() {
+        SaveMoney();
+        PlayerPrefs.SetInt("day", day);
+        PlayerPrefs.SetInt("tutorialPhaseInt", tutorialPhaseInt);
+        PlayerPrefs.SetInt("currentCamInt", currentCamInt);
+        PlayerPrefs.SetInt("completedTutorial", completedTutorial ? 1 : 0);
+        PlayerPrefs.SetInt("hasAccessToCollection2", hasAccessToCollection2 ? 1 : 0);
+        PlayerPrefs.SetInt("hasAccessToCollection3", hasAccessToCollection3 ? 1 : 0);
+        PlayerPrefs.SetInt("hasAccessToCollection4", hasAccessToCollection4 ? 1 : 0);
+    }
+
+    public void UpdateFreezesText() {
+        freezesText.text = freezes.ToString();
+    }
+
+    public void UpdateRepairsText() {
+        repairsText.text = repairs.ToString();
+    }
+
+    public void UpdateTreasureChestText() {
+        treasureChestText.text = treasureChests.ToString();
+    }
+
+    /// <summary>
+    /// The top bar shows money for currency 0 and diamonds for 1.
+    /// </summary>
+    public void SwitchCurrencyFunction(int currency, bool clickSound) {
+        if (clickSound) {
+            SoundManager.soundInstance.ClickSoundFunction();
+        }
+        currencyText.text = currency == 0 ? "$" + money : diamonds + " DIAMONDS";
+    }
+
+    public void ChangeTopBarItemsToSelectedState(int state) {
+        topBarAnimator.SetInteger("State", state);
+    }
+
+    public void StoreTab2(bool clickSound) {
+        if (clickSound) {
+            SoundManager.soundInstance.ClickSoundFunction();
+        }
+        storeTab1.SetActive(false);
+        storeTab1buttonImage.sprite = unSelectedTab;
+        storeTab2.SetActive(true);
+        storeTab2buttonImage.sprite = selectedTab;
+        storeTab3.SetActive(false);
+        storeTab3buttonImage.sprite = unSelectedTab;
+        storeTab4.SetActive(false);
+        storeTab4buttonImage.sprite = unSelectedTab;
+        storeTab5.SetActive(false);
+        storeTab5buttonImage.sprite = unSelectedTab;
+
+        storeCameraSlider.gameObject.SetActive(false);
+        storeIapSlider.gameObject.SetActive(false);
+        storeMerchandiseSlider.gameObject.SetActive(false);
+        storeSidePipe.SetInteger("State", 0);
+        SwitchCurrencyFunction(0, false);
+    }
+
+    public void ShowPopUpMessage(string message) {
+        popUpMessageText.text = message;
+        popUpMessageHolder.SetActive(true);
+        StopCoroutine("HidePopUpMessageWithDelay");
+        StartCoroutine("HidePopUpMessageWithDelay");
+    }
+
+    private IEnumerator HidePopUpMessageWithDelay() {
+        yield return new WaitForSeconds(2f);
+        popUpMessageHolder.SetActive(false);
+    }
+
+    public void DailyReportViewsVisual(bool show) {
+        dailyReportText.text = "DAY " + day;
+        dailyReportHolder.SetActive(show);
+    }
+
+    /// <summary>
+    /// The play button turns to its warning state while a part is broken.
+    /// </summary>
+    public void PlayButtonColors() {
+        playButtonAnimator.SetInteger("State", Collection.AnyPartIsBroken() ? 1 : 0);
+    }
+
+    public void UpdateAllButtonAnimators() {
+        collectionButtonAnim.SetInteger("State", collectionView.activeInHierarchy ? 1 : 0);
+        statisticsButtonAnim.SetInteger("State", statistics.activeInHierarchy ? 1 : 0);
+        storeButtonAnim.SetInteger("State", store.activeInHierarchy ? 1 : 0);
+    }
+
+    public void DeactivateAllItems() {
+        foreach (Transform item in currentObjectHolder.transform) {
+            Destroy(item.gameObject);
+        }
+    }
+
+    private int[] SavedNumbers(string key) {
+        return System.Array.ConvertAll(PlayerPrefs.GetString(key, string.Join(",", new int[allObjects.Count])).Split(','), int.Parse);
+    }
+
+    private void SetSavedCharacter(string key, int index, char value) {
+        char[] save = PlayerPrefs.GetString(key).ToCharArray();
+        save[index] = value;
+        PlayerPrefs.SetString(key, new string(save));
+    }
+
+    /// <summary>
+    /// Records the current item in ItemSave: kind 1, a failed crush, marks it found ('1'), and 2 to
+    /// 7 crushed. Unless overwrite is set, a better record already there is kept.
+    /// </summary>
+    public void WriteCrushedItemsString(bool overwrite, int kind) {
+        if (overwrite || kind > PlayerPrefs.GetString("ItemSave")[currentItemIndex] - '0') {
+            SetSavedCharacter("ItemSave", currentItemIndex, (char)('0' + kind));
+        }
+    }
+
+    /// <summary>
+    /// ItemAmountSave counts each object's successful crushes, comma separated in allObjects order.
+    /// </summary>
+    public void WriteCrushedItemsAmountString(bool reset) {
+        int[] amounts = SavedNumbers("ItemAmountSave");
+        amounts[currentItemIndex] = reset ? 0 : amounts[currentItemIndex] + 1;
+        PlayerPrefs.SetString("ItemAmountSave", string.Join(",", amounts));
+    }
+
+    public void StartFrozenMeter() {
+        frozenMeterIsOn = true;
+        frozenMeterTime = frozenMeterDuration;
+        foreach (GameObject obj in frozenMeterItems) {
+            obj.SetActive(true);
+        }
+    }
+
+    private IEnumerator StartEditingPhaseWithSlightDelay() {
+        yield return new WaitForSeconds(1f);
+        endCurtainsAnimator.SetInteger("State", 1);
+        endCurtainsPhase = true;
+        editPhase = true;
+        StartCoroutine("EnableEditUploadHand");
+    }
+
+    /// <summary>
+    /// Shows the guide hand when the player has not tapped for a while.
+    /// </summary>
+    private IEnumerator EnableEditUploadHand() {
+        yield return new WaitForSeconds(3f);
+        editingUploadingGuideHand.SetActive(true);
+    }
+
+    public void UploadingPhase() {
+        editPhase = false;
+        uploadPhase = true;
+        endCurtainsAnimator.SetInteger("State", 2);
+        StopCoroutine("EnableEditUploadHand");
+        StartCoroutine("EnableEditUploadHand");
+    }
+
+    public void FinishedUploading() {
+        uploadPhase = false;
+        endCurtainsPhase = false;
+        StopCoroutine("EnableEditUploadHand");
+        editingUploadingGuideHand.SetActive(false);
+        StartCoroutine(DisableUploadScreenWithDelay());
+        // Phase 6 of the tutorial is the first video seen through to its upload.
+        if (tutorialPhaseInt == 6) {
+            tutorialPhaseInt++;
+            WriteSave();
+        }
+        BackToMenu();
+        afterGameHintHolder.SetActive(true);
+    }
+
+    private IEnumerator EndCosmeticCrushWithDelay() {
+        yield return new WaitForSeconds(1.5f);
+        BackToMenu();
+    }
+
+    /// <summary>
+    /// The way back to the menu after a finished crush, as Discard takes after a failed one.
+    /// </summary>
+    private void BackToMenu() {
+        hugeCheckmark.SetActive(false);
+        endCurtainsAnimator.SetInteger("State", 0);
+        ChangeTopBarItemsToSelectedState(0);
+        ingameItems.SetTrigger("Hide");
+        allButtons.SetActive(true);
+        DeactivateAllItems();
+        pressObject.transform.position = new Vector3(0, 8, 0);
+        crushing = false;
+        SetPressingSpeedToDefault();
+        cameraHolderAnim.SetInteger("State", 0);
+        wallDarkener.SetInteger("State", 0);
+        PlayButtonColors();
+        EnterMainmenuStuff();
+        ShitToDoAfterEnteringMenuFromAnyGame();
+    }
+
+    /// <summary>
+    /// A tutorial crush ends here: the tutorial moves one phase on, complete after phase 7, is
+    /// saved, and the crush goes on to the editing phase.
+    /// </summary>
+    public void NextTutorialPhase() {
+        tutorialPhaseInt++;
+        completedTutorial = tutorialPhaseInt > 7;
+        WriteSave();
+        editingTime = timeItTookToMakeTheVideo;
+        uploadTime = timeItTookToMakeTheVideo;
+        StartCoroutine(StartEditingPhaseWithSlightDelay());
+    }
+
+    public void DeleteSavedItemSlots() {
+        PlayerPrefs.DeleteKey("SavedItemSlots");
+    }
+
+    public void DeleteSavedTrends() {
+        PlayerPrefs.DeleteKey("SavedTrends");
+    }
+
+    public bool IsPointerOverUIObject() {
+        return EventSystem.current.IsPointerOverGameObject();
+    }
+
+    public void CalculatePressingSpeed(float speed) {
+        handedOnPressingSpeed = speed;
+    }
+
+    public void DamageItemsRunTime(bool updateFills) {
+        if (updateFills) {
+            Collection.collectionInstance.UpdateFills();
+        }
+    }
+
+    public void CloseYouGotChest(bool clickSound) {
+        if (clickSound) {
+            SoundManager.soundInstance.ClickSoundFunction();
+        }
+        youGotChestHolder.SetActive(false);
+    }
+
+    public void CloseDiamondWindow() {
+        diamondWindow.SetActive(false);
+    }
+
+    public void CloseConfirmPurchaseClick() {
+        storeConfirmPurchaseWindow.SetActive(false);
+        currentWindow = "store";
+    }
+
+    public void CloseWorkshop() {
+        workshopHolder.SetActive(false);
+        currentWindow = "menu";
+        EnterMainmenuStuff();
+    }
+
+    public void CloseSettings() {
+        settingsHolder.SetActive(false);
+        currentWindow = "menu";
+    }
+
+    public void CloseCredits() {
+        creditsHolder.SetActive(false);
+        currentWindow = "settings";
+    }
+
+    public void CloseGetMoreItemSlots() {
+        getMoreItemSlotsHolder.SetActive(false);
+    }
+
+    public void CloseQuitMenu() {
+        quitMenuHolder.SetActive(false);
+        currentWindow = "ingame";
+    }
+
+    public void OpenQuitMenu() {
+        areYouSureToQuitHolder.SetActive(true);
+    }
+
+    public void UpdateIapPriceTexts() {
+        for (int i = 0; i < iapPriceTexts.Length; i++) {
+            iapPriceTexts[i].text = iapPrices[i];
+        }
+    }
+
+    /// <summary>
+    /// The collections' purchase buttons show only while not bought.
+    /// </summary>
+    public void HandleStoreIapPageStuff() {
+        collectionPurchaseButtons[0].SetActive(!hasPurchasedCollection2);
+        collectionPurchaseButtons[1].SetActive(!hasPurchasedCollection3);
+        collectionPurchaseButtons[2].SetActive(!hasPurchasedCollection4);
+    }
+
+    public void UpdateStore() {
+        storeCameraImage.sprite = GetCurrentCameraSprite();
+        storeCameraText.text = "CAMERA " + currentCamInt;
+        UpdateIapPriceTexts();
+    }
+
+    /// <summary>
+    /// Shows the clicked slot's item, found by its picture, in the item info.
+    /// </summary>
+    public void ClickItemInCollection() {
+        SoundManager.soundInstance.ClickSoundFunction();
+        Sprite picture = EventSystem.current.currentSelectedGameObject.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite;
+        int index = allObjects.FindIndex(item => item.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite == picture);
+        SetSavedCharacter("DiscoverySave", index, '0');
+        itemInfoImage.sprite = picture;
+        itemInfoNameText.text = PlayerPrefs.GetString("ItemSave")[index] == '0' ? "???" : allObjects[index].name;
+        itemInfoCrushedText.text = "CRUSHED " + SavedNumbers("ItemAmountSave")[index] + " TIMES";
+        itemInfoHolder.SetActive(true);
+        collectionSidePipe.SetInteger("State", 0);
+        currentWindow = "iteminfo";
+    }
+
+    /// <summary>
+    /// The play button opens the choose-item window, the reverse of the back key's way out of it.
+    /// The items offered and their trend points are rolled once and saved until a crush ends.
+    /// </summary>
+    public void ClickPlayButton() {
+        currentWindow = "showchooseitem";
+        SoundManager.soundInstance.CurtainShowSoundFunction();
+        wallDarkener.SetInteger("State", 1);
+        cameraHolderAnim.SetInteger("State", 1);
+        chooseItemWindow.SetActive(true);
+        chooseItemsUIcurtainAnim.SetInteger("State", 0);
+        playButton.SetActive(false);
+        rerollButton.SetActive(true);
+        ExitMainmenuStuff();
+
+        if (!PlayerPrefs.HasKey("SavedItemSlots")) {
+            int[] slots = new int[chooseItemSlotTexts.Length];
+            int[] trends = new int[chooseItemSlotTexts.Length];
+            for (int i = 0; i < slots.Length; i++) {
+                slots[i] = Random.Range(0, allObjects.Count);
+                trends[i] = Random.Range(0, 6);
+            }
+            PlayerPrefs.SetString("SavedItemSlots", string.Join(",", slots));
+            PlayerPrefs.SetString("SavedTrends", string.Join(",", trends));
+        }
+        for (int i = 0; i < chooseItemSlotTexts.Length; i++) {
+            chooseItemSlotTexts[i].text = allObjects[SavedNumbers("SavedItemSlots")[i]].name + " TREND " + SavedNumbers("SavedTrends")[i];
+        }
+    }
+
+    /// <summary>
+    /// Starts the crush with the item in the given slot of the choose-item window.
+    /// </summary>
+    public void ChooseItem(int slot) {
+        currentItemIndex = SavedNumbers("SavedItemSlots")[slot];
+        trendMultiplier = 1 + multiplierBonusPerTrendPoint * SavedNumbers("SavedTrends")[slot];
+        currentObject = Instantiate(allObjects[currentItemIndex]);
+        currentObject.transform.SetParent(currentObjectHolder.transform);
+        currentObject.SetActive(true);
+        currentItemLifespan = currentObject.GetComponent<ItemScript>().lifespan;
+        currentItemToughness = currentObject.GetComponent<ItemScript>().toughness;
+        hasDestroyedCurrentItemBefore = PlayerPrefs.GetString("ItemSave")[currentItemIndex] > '1';
+        if (PlayerPrefs.GetString("ItemSave")[currentItemIndex] == '0') {
+            SetSavedCharacter("ItemSave", currentItemIndex, '1');
+            SetSavedCharacter("DiscoverySave", currentItemIndex, '1');
+        }
+
+        usedBombThisGame = usedDiamondThisGame = usedFreezeThisGame = usedReactionThisGame = usedRepairThisGame = false;
+        usedSlowMotionBonusThisGame = usedStartReactionThisGame = usedTreasureChestThisGame = midgameBonusOfferedThisGame = false;
+        crushing = touchingTable = down = overUi = isOnPowerSection = false;
+        pressure = 0;
+        powerSectionModifier = 1;
+        frozenMeterTime = 0;
+        timeItTookToMakeTheVideo = 0;
+        gameOn = true;
+        currentWindow = "ingame";
+
+        // The in-game screen, the reverse of what Discard puts back.
+        chooseItemWindow.SetActive(false);
+        playButton.SetActive(true);
+        rerollButton.SetActive(false);
+        allButtons.SetActive(false);
+        ingameItems.SetTrigger("Show");
+        ChangeTopBarItemsToSelectedState(1);
+        wallDarkenerSpotlight.SetInteger("State", 1);
+        ShowScreenSideBonus("StartReaction");
+    }
 
 }
