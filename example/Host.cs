@@ -139,7 +139,7 @@ public class Host {
         }
         List<string> open = new List<string>();
         foreach (FieldInfo field in typeof(GameManager).GetFields()) {
-            if (field.GetValue(g) is GameObject shown && shown.activeInHierarchy && Regex.IsMatch(field.Name, "(?<!menuButtons|currentObject)Holder|Window|Screen|View|^store$|^statistics$|mark$")) {
+            if (field.GetValue(g) is GameObject shown && shown.activeInHierarchy && Regex.IsMatch(field.Name, "(?<!menuButtons|currentObject|react)Holder|Window|Screen|View|^store$|^statistics$|mark$")) {
                 open.Add(field.Name);
             }
         }

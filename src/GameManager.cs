@@ -54,8 +54,8 @@ public partial class GameManager : MonoBehaviour {
 
     // Tuning, as set in the inspector. The meter has eight bands, each gap wide.
     public float gap = 1f / 8, maxPressure = 10, pressureIncreaser = 4, pressureDecreaser = 3, offerSpecialMeterAtY = 0.8f;
-    public float meterSection1damage = 1, meterSection2damage = 1, meterSection3damage = 1.5f, meterSection4damage = 2;
-    public float meterSection5damage = 2.5f, meterSection6damage = 3, meterSection7damage = 4, meterSection8damage = 5;
+    public float meterSection1damage = 0.5f, meterSection2damage = 0.5f, meterSection3damage = 0.75f, meterSection4damage = 1;
+    public float meterSection5damage = 1.25f, meterSection6damage = 1.5f, meterSection7damage = 2, meterSection8damage = 2.5f;
     public int currentPowerSection = 6;
     public float defaultPressingSpeed = 3.5f, pressingSpeedNew = 0.6f, pressingSpeed = 3.5f, handedOnPressingSpeed;
     public float reduceEditTimePerClick = 1, reduceUploadTimePerClick = 1, multiplierBonusPerTrendPoint = 0.1f, frozenMeterDuration = 5;
