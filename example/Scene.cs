@@ -44,6 +44,7 @@ public static class Scene {
         }
 
         // The collection slot: a Button whose child 0 holds the picture, the required marker and the new marker.
+        game.collectionItemSlot.SetActive(true);
         game.collectionItemSlot.AddComponent<Button>();
         GameObject frame = Child(game.collectionItemSlot, "frame");
         Child(frame, "picture").AddComponent<Image>();
