@@ -160,7 +160,8 @@ namespace UnityEngine {
         static System.Random random = new System.Random();
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max > min ? random.Next(min, max) : min; }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+        // Both ends included.
+        public static float Range(float min, float max) { return min + random.Next(16777217) / 16777216f * (max - min); }
     }
 
     /// <summary>
