@@ -209,8 +209,8 @@ namespace UnityEngine {
             Resume(false);
             foreach (GameObject gone in destroyQueue.ToArray()) {
                 gone.transform.SetParent(null);
-                behaviours.RemoveAll(b => b.gameObject == gone || b.transform.IsChildOf(gone.transform));
-                coroutines.RemoveAll(c => !behaviours.Contains(c.owner) && c.owner.transform.IsChildOf(gone.transform));
+                behaviours.RemoveAll(b => b.transform.IsChildOf(gone.transform));
+                coroutines.RemoveAll(c => c.owner.transform.IsChildOf(gone.transform));
             }
             destroyQueue.Clear();
             Resume(true);

@@ -51,7 +51,6 @@ namespace UnityEngine {
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Vector2 {
@@ -65,10 +64,6 @@ namespace UnityEngine {
     public struct Color {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static bool operator ==(Color x, Color y) { return x.Equals(y); }
-        public static bool operator !=(Color x, Color y) { return !x.Equals(y); }
-        public override bool Equals(object other) { return other is Color c && c.r == r && c.g == g && c.b == b && c.a == a; }
-        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
     }
 
     public class Texture2D : Object {
@@ -109,7 +104,6 @@ namespace UnityEngine {
         float endsAt = -1f;
         public bool isPlaying { get { return Time.time < endsAt; } }
         public void Play() { endsAt = Time.time + (clip == null ? 0f : clip.length); }
-        public void PlayOneShot(AudioClip sound) { clip = sound; Play(); }
     }
 
     /// <summary>Saved values; the host opens the file they are kept in, as Unity keeps them between runs.</summary>
@@ -169,9 +163,7 @@ namespace UnityEngine.UI {
         public Sprite sprite;
     }
 
-    public class Slider : Behaviour {
-        public float value;
-    }
+    public class Slider : Behaviour { }
 
     public class Button : Behaviour {
         public Events.UnityEvent onClick = new Events.UnityEvent();
