@@ -6,7 +6,9 @@ Host host = new Host("playerprefs.txt", Console.Out);
 Console.WriteLine("Ready. Commands: press METHOD [ARG], hold SECONDS, tap, back, wait SECONDS, ui on|off, slot N, show.");
 string line;
 while ((line = Console.ReadLine()) != null) {
-    Console.WriteLine("> " + line);
+    if (Console.IsInputRedirected) {
+        Console.WriteLine("> " + line);
+    }
     try {
         host.Execute(line);
     } catch (Exception e) {
