@@ -1375,8 +1375,9 @@ public partial class GameManager : MonoBehaviour {
             PlayerPrefs.SetString("SavedItemSlots", string.Join(",", slots));
             PlayerPrefs.SetString("SavedTrends", string.Join(",", trends));
         }
+        int[] savedSlots = SavedNumbers("SavedItemSlots"), savedTrends = SavedNumbers("SavedTrends");
         for (int i = 0; i < chooseItemSlotTexts.Length; i++) {
-            chooseItemSlotTexts[i].text = allObjects[SavedNumbers("SavedItemSlots")[i]].name + " TREND " + SavedNumbers("SavedTrends")[i];
+            chooseItemSlotTexts[i].text = allObjects[savedSlots[i]].name + " TREND " + savedTrends[i];
         }
     }
 
@@ -1391,8 +1392,9 @@ public partial class GameManager : MonoBehaviour {
         currentObject.SetActive(true);
         currentItemLifespan = currentObject.GetComponent<ItemScript>().lifespan;
         currentItemToughness = currentObject.GetComponent<ItemScript>().toughness;
-        hasDestroyedCurrentItemBefore = PlayerPrefs.GetString("ItemSave")[currentItemIndex] > '1';
-        if (PlayerPrefs.GetString("ItemSave")[currentItemIndex] == '0') {
+        char record = PlayerPrefs.GetString("ItemSave")[currentItemIndex];
+        hasDestroyedCurrentItemBefore = record > '1';
+        if (record == '0') {
             SetSavedCharacter("ItemSave", currentItemIndex, '1');
             SetSavedCharacter("DiscoverySave", currentItemIndex, '1');
         }
