@@ -157,6 +157,7 @@ public partial class GameManager : MonoBehaviour
                     if (chooseItemWindow.activeInHierarchy)
                     {
                         currentWindow = "showchooseitem";
+                        currentTrendStreakHolder.SetActive(true);
                     }
                     else
                     {
@@ -215,10 +216,11 @@ public partial class GameManager : MonoBehaviour
             {
                 currentWindow = "menu";
                 // Closing the collection returns to the choose-item window if it is still visible,
-                // otherwise to the menu.
+                // with its trend streak, otherwise to the menu.
                 if (chooseItemWindow.activeInHierarchy)
                 {
                     currentWindow = "showchooseitem";
+                    currentTrendStreakHolder.SetActive(true);
                 }
 
                 EnterMainmenuStuff();
@@ -247,6 +249,7 @@ public partial class GameManager : MonoBehaviour
                 if (chooseItemWindow.activeInHierarchy)
                 {
                     currentWindow = "showchooseitem";
+                    currentTrendStreakHolder.SetActive(true);
                 }
                 otherOpenWindows = true;
                 EnterMainmenuStuff();
@@ -1289,20 +1292,20 @@ public partial class GameManager : MonoBehaviour
             else
            if (collectionTab2.activeInHierarchy)
             {
-                CollectionTab2();
                 IterateCollectionTabAnimators("2");
+                CollectionTab2();
             }
             else
            if (collectionTab3.activeInHierarchy)
             {
-                CollectionTab3();
                 IterateCollectionTabAnimators("3");
+                CollectionTab3();
             }
             else
             if (collectionTab4.activeInHierarchy)
             {
-                CollectionTab4();
                 IterateCollectionTabAnimators("4");
+                CollectionTab4();
 
             }
             else
@@ -1488,6 +1491,8 @@ public partial class GameManager : MonoBehaviour
         collectionTab4buttonImage.sprite = unSelectedTab;
         collectionTabXbuttonImage.sprite = unSelectedTab;
 
+        IterateCollectionTabAnimators("2");
+
         if (hasAccessToCollection2)
         {
             //show other
@@ -1511,8 +1516,6 @@ public partial class GameManager : MonoBehaviour
             // scrolled.
             collection2slider.enabled = false;
         }
-
-        IterateCollectionTabAnimators("2");
 
         //animation
         collectionSidePipe.SetInteger("State", 1);
@@ -1561,6 +1564,8 @@ public partial class GameManager : MonoBehaviour
         collectionTab4buttonImage.sprite = unSelectedTab;
         collectionTabXbuttonImage.sprite = unSelectedTab;
 
+        IterateCollectionTabAnimators("3");
+
         if (hasAccessToCollection3)
         {
             //show other
@@ -1580,8 +1585,6 @@ public partial class GameManager : MonoBehaviour
             collection3sliderKnob.sprite = lockedHandle;
             collection3slider.enabled = false;
         }
-
-        IterateCollectionTabAnimators("3");
 
         //animation
         collectionSidePipe.SetInteger("State", 1);

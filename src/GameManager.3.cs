@@ -45,6 +45,8 @@ public partial class GameManager : MonoBehaviour
         collectionTab4buttonImage.sprite = selectedTab;
         collectionTabXbuttonImage.sprite = unSelectedTab;
 
+        IterateCollectionTabAnimators("4");
+
         if (hasAccessToCollection4)
         {
             collectionTab4items.SetActive(true);
@@ -66,9 +68,6 @@ public partial class GameManager : MonoBehaviour
             // hide the slider.
             collection4slider.enabled = false;
         }
-
-
-        IterateCollectionTabAnimators("4");
 
         collectionSidePipe.SetInteger("State", 1);
     }
@@ -157,16 +156,9 @@ public partial class GameManager : MonoBehaviour
 
     public void RefreshAndBuildCollection(int collectionToBuild)
     {
-        // All counters are zeroed on every call, but only the objects being built are counted
-        // again. After a single-tab rebuild, every other collection's count stays at 0 until a
-        // full rebuild with 0.
+        // Only the objects being built are counted again, so only their collections' counters
+        // are zeroed, with the slots they replace. Every other collection keeps its count.
         amountOfCrushedItemsTotal = 0;
-
-        amountOfCrushedItemsCollection1 = 0;
-        amountOfCrushedItemsCollection2 = 0;
-        amountOfCrushedItemsCollection3 = 0;
-        amountOfCrushedItemsCollection4 = 0;
-        amountOfCrushedItemsCollectionX = 0;
 
         List<GameObject> objectsToBuild = new List<GameObject>();
         // 0 rebuilds every tab from allObjects, -1 rebuilds the collab tab, and 1 to 4 rebuild
@@ -177,6 +169,12 @@ public partial class GameManager : MonoBehaviour
             // This assigns the same list instance, not a copy. The reference comparisons below
             // rely on it to recognise a full rebuild.
             objectsToBuild = allObjects;
+
+            amountOfCrushedItemsCollection1 = 0;
+            amountOfCrushedItemsCollection2 = 0;
+            amountOfCrushedItemsCollection3 = 0;
+            amountOfCrushedItemsCollection4 = 0;
+            amountOfCrushedItemsCollectionX = 0;
 
             foreach (Transform eleChild in collectionTabXitems.transform.GetChild(0).transform)
             {
@@ -204,6 +202,7 @@ public partial class GameManager : MonoBehaviour
         if(collectionToBuild == -1)
         {
             objectsToBuild = colXobjects;
+            amountOfCrushedItemsCollectionX = 0;
 
             foreach (Transform eleChild in collectionTabXitems.transform.GetChild(0).transform)
             {
@@ -213,6 +212,7 @@ public partial class GameManager : MonoBehaviour
         if(collectionToBuild == 1)
         {
             objectsToBuild = col1objects;
+            amountOfCrushedItemsCollection1 = 0;
 
             foreach (Transform eleChild in collectionTab1items.transform.GetChild(0).transform)
             {
@@ -222,6 +222,7 @@ public partial class GameManager : MonoBehaviour
         if(collectionToBuild == 2)
         {
             objectsToBuild = col2objects;
+            amountOfCrushedItemsCollection2 = 0;
 
             foreach (Transform eleChild in collectionTab2items.transform.GetChild(0).transform)
             {
@@ -231,6 +232,7 @@ public partial class GameManager : MonoBehaviour
         if(collectionToBuild == 3)
         {
             objectsToBuild = col3objects;
+            amountOfCrushedItemsCollection3 = 0;
 
             foreach (Transform eleChild in collectionTab3items.transform.GetChild(0).transform)
             {
@@ -240,6 +242,7 @@ public partial class GameManager : MonoBehaviour
         if(collectionToBuild == 4)
         {
             objectsToBuild = col4objects;
+            amountOfCrushedItemsCollection4 = 0;
 
             foreach (Transform eleChild in collectionTab4items.transform.GetChild(0).transform)
             {
@@ -460,7 +463,7 @@ public partial class GameManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         // This shows crushed over slots in the tab, e.g. "3/12". A tab not rebuilt in the last
-        // call shows 0 crushed against its current slot count.
+        // call keeps the count of its last build.
         collection1progressText.text =
             amountOfCrushedItemsCollection1 + "/" +
             collectionTab1items.transform.GetChild(0).childCount;

@@ -150,7 +150,7 @@ public partial class GameManager : MonoBehaviour {
         pauseCrushHolder.SetActive(true);
         if (!sponsoredCrush) {
             pauseCrushMessageText.text = "PUBLISH UNFINISHED VIDEO?";
-            pauseCrushPublishButton.SetActive (false);
+            pauseCrushPublishButton.SetActive (true);
             pauseCrushUnableToPublishButton.SetActive (false);
             // From the second unfinished crush on, the message offers only continue or discard and
             // shows the not-available button. PublishUnfinishedVideo itself allows publishing

@@ -115,6 +115,7 @@ public class JobTests {
         Assert.Equal("YOUR PUMP BROKE!", game.pauseReasonText.text);
         Assert.True(game.pauseCrushHolder.activeSelf);
         Assert.Equal("PUBLISH UNFINISHED VIDEO?", game.pauseCrushMessageText.text);
+        Assert.True(game.pauseCrushPublishButton.activeSelf);
 
         host.Execute("press ContinueCrush");
         Assert.Equal(100, Collection.pumpDurability);
@@ -321,9 +322,11 @@ public class JobTests {
         host.Execute("press CollectionTab2");
         Assert.True(game.collectionTab2items.activeSelf);
         Assert.False(game.collectionTab2locked.activeSelf);
+        // Building one tab leaves the others' counts standing.
+        Assert.Equal("2/3", game.collection1progressText.text);
         host.Execute("press CollectionTab3");
         Assert.True(game.collectionTab3locked.activeSelf);
-        Assert.Equal("CRUSH 2/4 UNIQUE ITEMS", game.collection3lockedText.text);
+        Assert.Equal("COLLECT 2/4 ITEMS TO UNLOCK", game.collection3lockedText.text);
         Assert.False(game.collection3slider.enabled);
 
         // The collab tab marks new items and those still to unlock.
