@@ -498,27 +498,27 @@ public partial class GameManager : MonoBehaviour {
     /// in cosmetic crushes.
     /// </summary>
     public void ShowScreenSideBonus(string type) {
-        bool asceptable = false;
+        bool acceptable = false;
         if (reactLeftAnimator.GetInteger("State") == 0 && reactRightAnimator.GetInteger("State") == 0) {
-            asceptable = true;
+            acceptable = true;
         }
 
         if (!completedTutorial && tutorialPhaseInt < 5) {
-            asceptable = false;
+            acceptable = false;
         }
 
         if (cosmeticCrush) {
-            asceptable = false;
+            acceptable = false;
         }
 
-        if (asceptable) {
+        if (acceptable) {
             reactLeftTutorialHand.SetActive(false);
             reactRightTutorialHand.SetActive(false);
             bool showTutorialHand = false;
-            ((Transform)reactImageRight.rectTransform).localScale = new Vector3(1f, 1f, 1f);
-            ((Transform)reactImageLeft.rectTransform).localScale = new Vector3(1f, 1f, 1f);
-            reactImageLeft.rectTransform.anchoredPosition = (Vector2)new Vector3(83.5f, 0f, 0f);
-            reactImageRight.rectTransform.anchoredPosition = (Vector2)new Vector3(-83.5f, 0f, 0f);
+            reactImageRight.rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            reactImageLeft.rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            reactImageLeft.rectTransform.anchoredPosition = new Vector2(83.5f, 0f);
+            reactImageRight.rectTransform.anchoredPosition = new Vector2(-83.5f, 0f);
 
             float showTime = 1.5f;
 
@@ -571,10 +571,10 @@ public partial class GameManager : MonoBehaviour {
                     reactImageRight.sprite = startReactionSprite;
                     reactImageLeft.sprite = startReactionSprite;
 
-                    ((Transform)reactImageRight.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                    ((Transform)reactImageLeft.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                    reactImageLeft.rectTransform.anchoredPosition = (Vector2)new Vector3(83.5f, 7f, 0f);
-                    reactImageRight.rectTransform.anchoredPosition = (Vector2)new Vector3(-83.5f, 7f, 0f);
+                    reactImageRight.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageLeft.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageLeft.rectTransform.anchoredPosition = new Vector2(83.5f, 7f);
+                    reactImageRight.rectTransform.anchoredPosition = new Vector2(-83.5f, 7f);
 
                     if (!PlayerPrefs.HasKey("HasClickedIntroPopUp")) {
                         showTutorialHand = true;
@@ -684,8 +684,8 @@ public partial class GameManager : MonoBehaviour {
                 if (rand >= 79 && rand <= 92) {
                     reactImageRight.sprite = midGameMoneySprite;
                     reactImageLeft.sprite = midGameMoneySprite;
-                    ((Transform)reactImageRight.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                    ((Transform)reactImageLeft.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageRight.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageLeft.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
                     showTime = 2.5f;
                     randomMidgameBonus = 4;
 
@@ -712,8 +712,8 @@ public partial class GameManager : MonoBehaviour {
                 if (rand >= 95 && rand <= 97) {
                     reactImageRight.sprite = midGameDiamondPackSprite;
                     reactImageLeft.sprite = midGameDiamondPackSprite;
-                    ((Transform)reactImageRight.rectTransform).localScale = new Vector3(0.8f, 0.8f, 0.8f);
-                    ((Transform)reactImageLeft.rectTransform).localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                    reactImageRight.rectTransform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                    reactImageLeft.rectTransform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
                     showTime = 2f;
                     randomMidgameBonus = 6;
 
@@ -727,8 +727,8 @@ public partial class GameManager : MonoBehaviour {
                 if (rand >= 98 && rand <= 100) {
                     reactImageRight.sprite = midGameMoneyPackSprite;
                     reactImageLeft.sprite = midGameMoneyPackSprite;
-                    ((Transform)reactImageRight.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                    ((Transform)reactImageLeft.rectTransform).localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageRight.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                    reactImageLeft.rectTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
                     showTime = 2.5f;
                     randomMidgameBonus = 7;
 
@@ -741,12 +741,12 @@ public partial class GameManager : MonoBehaviour {
             }
             // Sizes each image to its texture's pixel size, so the scale set above acts on the
             // natural size.
-            reactImageRight.rectTransform.sizeDelta = new Vector2((float)reactImageRight.sprite.texture.width,
-                (float)reactImageRight.sprite.texture.height);
-            reactImageLeft.rectTransform.sizeDelta = new Vector2((float)reactImageLeft.sprite.texture.width,
-                (float)reactImageLeft.sprite.texture.height);
+            reactImageRight.rectTransform.sizeDelta = new Vector2(reactImageRight.sprite.texture.width,
+                reactImageRight.sprite.texture.height);
+            reactImageLeft.rectTransform.sizeDelta = new Vector2(reactImageLeft.sprite.texture.width,
+                reactImageLeft.sprite.texture.height);
             // 1 shows the right pop-up and 2 shows the left one.
-            int independentInt = Random.Range(1, 3);
+            int side = Random.Range(1, 3);
 
             float canvasSizeY = mainCanvas.GetComponent<CanvasScaler>().referenceResolution.y;
             float canvasSizeX = mainCanvas.GetComponent<CanvasScaler>().referenceResolution.x;
@@ -754,8 +754,8 @@ public partial class GameManager : MonoBehaviour {
 
             // float Range includes both ends, so the height is anywhere from 0 to the full
             // reference height.
-            float SizeRangeAReactRandomRandomY = (float)UnityEngine.Random.Range(0, canvasSizeY);
-            float SizeRangeAReacFTRandomRandomX = (float)UnityEngine.Random.Range(0, canvasSizeX);
+            float randomY = Random.Range(0, canvasSizeY);
+            float randomX = Random.Range(0, canvasSizeX);
 
 
             float realRotation = 0;
@@ -766,33 +766,33 @@ public partial class GameManager : MonoBehaviour {
             float middleSizeY = canvasSizeY / 2;
 
 
-            if (SizeRangeAReactRandomRandomY > middleSizeY) {
-                float distanceFromMiddle = SizeRangeAReactRandomRandomY - middleSizeY;
+            if (randomY > middleSizeY) {
+                float distanceFromMiddle = randomY - middleSizeY;
                 realRotation = 45 * (distanceFromMiddle / middleSizeY);
             } else {
-                float distanceFromMiddle = middleSizeY - SizeRangeAReactRandomRandomY;
+                float distanceFromMiddle = middleSizeY - randomY;
                 realRotation = -45 * (distanceFromMiddle / middleSizeY);
             }
 
-            if (independentInt == 1) {
+            if (side == 1) {
                 if (showTutorialHand) {
                     reactRightTutorialHand.SetActive(true);
                 }
                 reactHolderRight.transform.parent.gameObject.SetActive(true);
                 reactRightAnimator.SetInteger("State", 1);
                 SoundManager.soundInstance.SwitchSoundFunction();
-                reactHolderRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, SizeRangeAReactRandomRandomY);
-                ((Transform)reactHolderRight.GetComponent<RectTransform>()).eulerAngles = new Vector3(0, 0, realRotation);
+                reactHolderRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, randomY);
+                reactHolderRight.GetComponent<RectTransform>().eulerAngles = new Vector3(0, 0, realRotation);
 
-            } else if (independentInt == 2) {
+            } else if (side == 2) {
                 if (showTutorialHand) {
                     reactLeftTutorialHand.SetActive(true);
                 }
                 reactHolderLeft.transform.parent.gameObject.SetActive(true);
                 reactLeftAnimator.SetInteger("State", 1);
                 SoundManager.soundInstance.SwitchSoundFunction();
-                ((Transform)reactHolderLeft.GetComponent<RectTransform>()).eulerAngles = new Vector3(0, 0, -realRotation);
-                reactHolderLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, SizeRangeAReactRandomRandomY);
+                reactHolderLeft.GetComponent<RectTransform>().eulerAngles = new Vector3(0, 0, -realRotation);
+                reactHolderLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, randomY);
             }
 
             // Started by name so this stop cancels a pending close from an earlier pop-up, and the
@@ -910,7 +910,7 @@ public partial class GameManager : MonoBehaviour {
                 if (successfulCrush) {
 
 
-                    int rand = UnityEngine.Random.Range(0, 2);
+                    int rand = Random.Range(0, 2);
                     if (thisIsCheatBuild) {
                         rand = 1;
                     }
