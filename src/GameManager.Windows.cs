@@ -179,7 +179,8 @@ public partial class GameManager : MonoBehaviour
             foreach (Transform eleChild in collectionTabXitems.transform.GetChild(0).transform)
             {
                 // Destroy is deferred to the end of the current frame. The old slots are still
-                // children here and are removed before Test reads childCount.
+                // children here and are removed before ShowCollectionProgressAfterFrame reads
+                // childCount.
                 Destroy(eleChild.gameObject);
             }
             foreach (Transform eleChild in collectionTab1items.transform.GetChild(0).transform)
@@ -288,7 +289,7 @@ public partial class GameManager : MonoBehaviour
             }
 
 
-            if ((objectsToBuild == allObjects))
+            if (objectsToBuild == allObjects)
             {
                 if (collectionNumber == "COL1")
                 {
@@ -434,7 +435,7 @@ public partial class GameManager : MonoBehaviour
 
         CheckCollectionAccess();
 
-        StartCoroutine(Test());
+        StartCoroutine(ShowCollectionProgressAfterFrame());
     }
 
     public void CheckCollectionAccess()
@@ -456,7 +457,7 @@ public partial class GameManager : MonoBehaviour
     }
 
 
-    private IEnumerator Test()
+    private IEnumerator ShowCollectionProgressAfterFrame()
     {
         // This waits until the deferred Destroy calls have run, so childCount holds only the new
         // slots. Read earlier, it would also include the old ones.
