@@ -50,7 +50,6 @@ namespace UnityEngine {
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
     }
 
     public struct Vector2 {
